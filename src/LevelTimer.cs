@@ -39,6 +39,6 @@ public class LevelTimer : SingletonBehaviour<LevelTimer>
         return (
             date.Minute.ToString("D2") + ":" +
             date.Second.ToString("D2") + ":" +
-            date.Millisecond.ToString("D2"));
+            date.Millisecond.ToString("D3"));
     }
 }
