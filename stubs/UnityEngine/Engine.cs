@@ -103,14 +103,14 @@ namespace UnityEngine
                         continue;
                     }
 
-                    float enter = Math.Min((min[i] - origin) / direction, (max[i] - origin) / direction);
-                    if (enter > near)
+                    float toMin = (min[i] - origin) / direction, toMax = (max[i] - origin) / direction;
+                    if (Math.Min(toMin, toMax) > near)
                     {
-                        near = enter;
+                        near = Math.Min(toMin, toMax);
                         axis = i;
                     }
 
-                    far = Math.Min(far, Math.Max((min[i] - origin) / direction, (max[i] - origin) / direction));
+                    far = Math.Min(far, Math.Max(toMin, toMax));
                 }
 
                 // near < 0 is a ray that starts inside the box, which does not hit it.
