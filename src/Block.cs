@@ -28,11 +28,11 @@ public class Block : MonoBehaviour
         transform.localScale = transform.localScale.RoundedToInterval(SNAP_INTERVAL);
 
         Vector3 position = transform.localPosition;
-        // The scale has already been rounded to whole units. An odd size snaps on the finer 0.5
-        // step and an even size on whole units, so the faces land on the grid.
-        position.x = position.x.RoundToNearest(((SNAP_INTERVAL * transform.localScale.x) % 2) != 0 ? 0.5f : SNAP_INTERVAL);
-        position.y = position.y.RoundToNearest(((SNAP_INTERVAL * transform.localScale.y) % 2) != 0 ? 0.5f : SNAP_INTERVAL);
-        position.z = position.z.RoundToNearest(((SNAP_INTERVAL * transform.localScale.z) % 2) != 0 ? 0.5f : SNAP_INTERVAL);
+        // The scale has already been rounded to whole units. An odd size snaps to half units
+        // between the whole ones and an even size to whole units, so the faces land on the grid.
+        position.x = ((SNAP_INTERVAL * transform.localScale.x) % 2) != 0 ? (position.x - 0.5f).RoundToNearest(SNAP_INTERVAL) + 0.5f : position.x.RoundToNearest(SNAP_INTERVAL);
+        position.y = ((SNAP_INTERVAL * transform.localScale.y) % 2) != 0 ? (position.y - 0.5f).RoundToNearest(SNAP_INTERVAL) + 0.5f : position.y.RoundToNearest(SNAP_INTERVAL);
+        position.z = ((SNAP_INTERVAL * transform.localScale.z) % 2) != 0 ? (position.z - 0.5f).RoundToNearest(SNAP_INTERVAL) + 0.5f : position.z.RoundToNearest(SNAP_INTERVAL);
         transform.localPosition = position;
     }
 }

@@ -44,10 +44,10 @@ public class GameTests
     [Fact]
     public void BlockSnapsScaleToWholeUnitsAndPositionToHalvesOnOddSizesOnly()
     {
-        Program.Load(new[] { "block 0.3 0.3 0.3 2.6 1.2 2.4" });
+        Program.Load(new[] { "block 1.2 0.9 0.3 2.6 1.2 2.4" });
         Transform block = Object.FindObjectsOfType<Block>()[0].transform;
         Assert.Equal(new Vector3(3f, 1f, 2f), block.localScale);
-        Assert.Equal(new Vector3(0.5f, 0.5f, 0f), block.localPosition);
+        Assert.Equal(new Vector3(1.5f, 0.5f, 0f), block.localPosition);
     }
 
     [Fact]
@@ -115,13 +115,13 @@ public class GameTests
     }
 
     [Fact]
-    public void LedgeLiftsThePlayerOntoALowBlockButATallWallStopsIt()
+    public void LedgeLiftsAJumpingPlayerOntoALowBlockButATallWallStopsIt()
     {
-        Load("block 0 0 8 4 1 12");
-        Assert.Equal(0.5f, Player("run 60 W").position.y, 3);
+        Load("block 0 0.5 8 4 1 12");
+        Assert.Equal(1f, Player("run 10 W", "run 7 W Space", "run 60 W").position.y, 3);
 
-        Load("block 0 1 4 4 2 1");
-        Assert.Equal(new Vector3(0f, 0f, 3f), Player("run 60 W").position);
+        Load("block 0 1 3.4 4 2 1");
+        Assert.Equal(new Vector3(0f, 0f, 2.5f), Player("run 10 W", "run 7 W Space", "run 60 W").position);
     }
 
     [Fact]
