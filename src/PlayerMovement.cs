@@ -117,13 +117,13 @@ public class PlayerMovement : MonoBehaviour
             // Turn angle as 0–1. Full reversal multiplies by 1 + _turningAccelerationMultiplier.
             // Zero velocity gives angle 0.
             float angle = Vector3.Angle(transform.TransformDirection(_inputDirection), lateralVelocity.normalized) / 180f;
-            float acceleraton =
+            float acceleration =
                 _recentlyGrounded ? _lateralAcceleration : _lateralAcceleration * _airControlAccelerationMulitplier;
 
-            acceleraton *= 2f - _lateralAccelerationCurve.Evaluate(percentComplete);
-            acceleraton *= 1f + _turningAccelerationMultiplier * angle; // Increases acceleration per angle you turn.
+            acceleration *= 2f - _lateralAccelerationCurve.Evaluate(percentComplete);
+            acceleration *= 1f + _turningAccelerationMultiplier * angle; // Increases acceleration per angle you turn.
 
-            lateralVelocity += transform.TransformDirection(_inputDirection) * acceleraton * Time.deltaTime;
+            lateralVelocity += transform.TransformDirection(_inputDirection) * acceleration * Time.deltaTime;
         }
         else if (Time.time - _lastWallJumpTime > _wallJumpDecelerationGracePeriod)
         {
@@ -213,9 +213,9 @@ public class PlayerMovement : MonoBehaviour
         _pressedWallJump = false;
     }
 
-    private bool CheckForWall(Vector3 preferedDirection, out Vector3 wallNormal)
+    private bool CheckForWall(Vector3 preferredDirection, out Vector3 wallNormal)
     {
-        if (preferedDirection == Vector3.zero)
+        if (preferredDirection == Vector3.zero)
         {
             wallNormal = Vector3.zero;
             return false;
@@ -227,7 +227,7 @@ public class PlayerMovement : MonoBehaviour
         // back.
         RaycastHit[] hits = FanCast(
             midPoint,
-            preferedDirection.normalized,
+            preferredDirection.normalized,
             Vector3.up,
             360f,
             _wallJumpDistance + PLAYER_RADIUS,
@@ -235,17 +235,17 @@ public class PlayerMovement : MonoBehaviour
             (int)LayerMasks.Block);
 
         wallNormal = Vector3.zero;
-        float lastAngle = Mathf.Infinity;
+        float closestAngle = Mathf.Infinity;
 
         // Picks the hit closest in angle to the input direction, not the nearest hit.
         for (int i = 0; i < hits.Length; i++)
         {
             Vector3 toHit = midPoint.To(hits[i].point);
-            float angle = Vector3.Angle(toHit, preferedDirection);
+            float angle = Vector3.Angle(toHit, preferredDirection);
 
-            if (angle < lastAngle)
+            if (angle < closestAngle)
             {
-                lastAngle = angle;
+                closestAngle = angle;
                 wallNormal = hits[i].normal;
             }
         }
@@ -253,16 +253,16 @@ public class PlayerMovement : MonoBehaviour
         return wallNormal != Vector3.zero;
     }
 
-    private bool CheckForLedge(Vector3 dirction)
+    private bool CheckForLedge(Vector3 direction)
     {
-        if (dirction == Vector3.zero)
+        if (direction == Vector3.zero)
         {
             return false;
         }
 
         Line3 forwardLine = new Line3(
             transform.position + new Vector3(0f, 0.01f, 0f),
-            dirction,
+            direction,
             _maxLedgeDistance + PLAYER_RADIUS);
 
         // Starts _maxLedgeHeight above the forward ray's end and ends at its height. A taller wall
@@ -308,7 +308,7 @@ public class PlayerMovement : MonoBehaviour
     private RaycastHit[] FanCast(Vector3 origin, Vector3 direction, Vector3 normal, float angle, float distance, int rays, int layerMask)
     {
         // Step in degrees, as Quaternion.Euler takes; rays + 1 casts cover both edges.
-        float radPerStep = angle / rays;
+        float degreesPerStep = angle / rays;
         System.Collections.Generic.List<RaycastHit> hits = new System.Collections.Generic.List<RaycastHit>();
 
         Quaternion leftMostRotation = Quaternion.LookRotation(direction.normalized, normal);
@@ -318,7 +318,7 @@ public class PlayerMovement : MonoBehaviour
         {
             Ray ray = new Ray(
                 origin,
-                leftMostRotation * Quaternion.Euler(0f, radPerStep * i, 0f) * Vector3.forward);
+                leftMostRotation * Quaternion.Euler(0f, degreesPerStep * i, 0f) * Vector3.forward);
             if (Physics.Raycast(ray, out RaycastHit hit, distance, layerMask))
             {
                 hits.Add(hit);
