@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 using UnityEngine;
 
 public class PlayerMovement : MonoBehaviour
@@ -104,7 +106,7 @@ public class PlayerMovement : MonoBehaviour
         // Sphere centre starts 1 above the pivot, so its bottom sweeps from 0.5 above to
         // _groundedHeight below: 0.5 + 0.2 = 0.7 travel.
         Ray downRay = new Ray(transform.position + Vector3.up, Vector3.down);
-        return Physics.SphereCast(downRay, PLAYER_RADIUS, PLAYER_RADIUS + _groundedHeight, (int)LayerMasks.Block);
+        return Physics.SphereCast(downRay, PLAYER_RADIUS, PLAYER_RADIUS + _groundedHeight, LayerMasks.Block);
     }
 
     private Vector3 CalculateLateralVelocity(Vector3 lateralVelocity)
@@ -232,7 +234,7 @@ public class PlayerMovement : MonoBehaviour
             360f,
             _wallJumpDistance + PLAYER_RADIUS,
             18,
-            (int)LayerMasks.Block);
+            LayerMasks.Block);
 
         wallNormal = Vector3.zero;
         float closestAngle = Mathf.Infinity;
@@ -272,44 +274,37 @@ public class PlayerMovement : MonoBehaviour
             Vector3.down,
             _maxLedgeHeight);
 
+        RaycastHit[] forwardHits = Physics.RaycastAll(
+            forwardLine.ToRay(),
+            forwardLine.Length,
+            LayerMasks.Block);
+
+        RaycastHit[] downHits = Physics.RaycastAll(
+            downLine.ToRay(),
+            downLine.Length,
+            LayerMasks.Block);
+
+        // A ledge is one collider struck by both rays, which means a low obstacle within
+        // reach.
+        for (int i = 0; i < forwardHits.Length; i++)
         {
-            System.Collections.Generic.List<RaycastHit> forwardHits = new System.Collections.Generic.List<RaycastHit>(
-            Physics.RaycastAll(
-                forwardLine.ToRay(),
-                forwardLine.Length,
-                (int)LayerMasks.Block));
-
+            for (int j = 0; j < downHits.Length; j++)
             {
-                System.Collections.Generic.List<RaycastHit> downHits = new System.Collections.Generic.List<RaycastHit>(
-                Physics.RaycastAll(
-                    downLine.ToRay(),
-                    downLine.Length,
-                    (int)LayerMasks.Block));
-
-                // A ledge is one collider struck by both rays, which means a low obstacle within
-                // reach.
-                for (int i = 0; i < forwardHits.Count; i++)
+                if (downHits[j].collider == forwardHits[i].collider)
                 {
-                    for (int j = 0; j < downHits.Count; j++)
-                    {
-                        RaycastHit hit = downHits[j];
-                        if (hit.collider == forwardHits[i].collider)
-                        {
-                            return true;
-                        }
-                    }
+                    return true;
                 }
-
-                return false;
             }
         }
+
+        return false;
     }
 
     private RaycastHit[] FanCast(Vector3 origin, Vector3 direction, Vector3 normal, float angle, float distance, int rays, int layerMask)
     {
         // Step in degrees, as Quaternion.Euler takes; rays + 1 casts cover both edges.
         float degreesPerStep = angle / rays;
-        System.Collections.Generic.List<RaycastHit> hits = new System.Collections.Generic.List<RaycastHit>();
+        List<RaycastHit> hits = new List<RaycastHit>();
 
         Quaternion leftMostRotation = Quaternion.LookRotation(direction.normalized, normal);
         leftMostRotation *= Quaternion.Euler(0f, -angle * 0.5f, 0f);
