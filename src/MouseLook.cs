@@ -18,7 +18,7 @@ public class MouseLook : MonoBehaviour
         // Later rotations are rebuilt from these starting angles, so characterRoot must be
         // assigned.
         targetDirection = transform.localRotation.eulerAngles;
-        targetCharacterDirection = characterRoot.transform.localRotation.eulerAngles;
+        targetCharacterDirection = characterRoot.localRotation.eulerAngles;
     }
 
     private void Update()
@@ -69,7 +69,7 @@ public class MouseLook : MonoBehaviour
             transform.localRotation = Quaternion.AngleAxis(-_mouseAbsolute.y, lastRotation * Vector3.right) * lastRotation;
 
             Quaternion characterRotation = Quaternion.AngleAxis(_mouseAbsolute.x, Vector3.up);
-            characterRoot.transform.localRotation = characterRotation * lastCharacterRotation;
+            characterRoot.localRotation = characterRotation * lastCharacterRotation;
         }
     }
 }
